@@ -6,13 +6,10 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using System.IO;
-
-
-using WinSCP;
+using System.Configuration;
 
 using System.Media;
 using System.Drawing;
-using Rebex.Net;
 
 namespace AM_Registra_Impronte
 {
@@ -90,7 +87,7 @@ namespace AM_Registra_Impronte
 			// Port 53000 is bound again for the enrolment commands, so this client must be closed
 			// before then or the second bind fails.
 			UdpClient udpClient = new UdpClient(53000);
-			IPEndPoint bcast = new IPEndPoint(IPAddress.Broadcast, 51240);
+			IPEndPoint bcast = new IPEndPoint(IPAddress.Parse(ConfigurationManager.AppSettings["DiscoveryAddress"]), 51240);
 
 			
              // The request carries the current tick count after the AMDISCOVER tag.

@@ -4,6 +4,11 @@ using System.Drawing.Imaging;
 
 namespace AM_Registra_Impronte
 {
+	/// <summary>
+	/// Called by the reader when a scan has taken the finger.
+	/// </summary>
+	public delegate void ScanCallback(byte errorCode);
+
     /// <summary>
     /// Thin wrapper over the native SFM_SDK.dll calls. Methods pass the SDK result through
     /// unchanged: 0 means success, and failures are negative UF_RET_CODE values.
