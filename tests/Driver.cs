@@ -64,11 +64,6 @@ namespace AM_Registra_Impronte.Tests
 			return text != null ? (string)text.GetValue(f) : f.Name;
 		}
 
-		public static Control Find(Form f, string name)
-		{
-			return f.Controls[name];
-		}
-
 		public static T Field<T>(object o, string name)
 		{
 			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);

@@ -40,7 +40,7 @@ namespace AM_Registra_Impronte.Tests
 		static void Press(Form f, params string[] names)
 		{
 			foreach (string name in names)
-				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Driver.Find(f, name), new object[] { EventArgs.Empty });
+				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f.Controls[name], new object[] { EventArgs.Empty });
 		}
 
 		/// <summary>
@@ -84,9 +84,9 @@ namespace AM_Registra_Impronte.Tests
 					return Answer(f, text);
 				if (MainForm.findList == null)
 					return false;
-				labels = new[] { "label1", "label2", "label3" }.Select(l => Driver.Find(f, l).Text).ToArray();
+				labels = new[] { "label1", "label2", "label3" }.Select(l => f.Controls[l].Text).ToArray();
 				Press(f, "pictureBox1");
-				audioIcon = ((PictureBox)Driver.Find(f, "pictureBox1")).Image == Driver.Field<Bitmap>(f, "noAudio");
+				audioIcon = ((PictureBox)f.Controls["pictureBox1"]).Image == Driver.Field<Bitmap>(f, "noAudio");
 				Press(f, "btnExit");
 				return true;
 			});
@@ -169,11 +169,11 @@ namespace AM_Registra_Impronte.Tests
 						Press(f, "btnEnroll");
 						return true;
 					case "RichiediCodice":
-						Driver.Find(f, "boxCodice").Text = "RSSMRA80A01H501X";
-						icons[0] = ((PictureBox)Driver.Find(f, "pictureBox1")).Image == Driver.Field<Bitmap>(f, "cancel");
+						f.Controls["boxCodice"].Text = "RSSMRA80A01H501X";
+						icons[0] = ((PictureBox)f.Controls["pictureBox1"]).Image == Driver.Field<Bitmap>(f, "cancel");
 						Press(f, "button1");
-						Driver.Find(f, "boxCodice").Text = "rssmra80a01h501u";
-						icons[1] = ((PictureBox)Driver.Find(f, "pictureBox1")).Image == Driver.Field<Bitmap>(f, "ok");
+						f.Controls["boxCodice"].Text = "rssmra80a01h501u";
+						icons[1] = ((PictureBox)f.Controls["pictureBox1"]).Image == Driver.Field<Bitmap>(f, "ok");
 						Press(f, "button1");
 						return true;
 				}
@@ -205,8 +205,8 @@ namespace AM_Registra_Impronte.Tests
 						Press(f, "pictureBox2", "btnEnroll");
 						return true;
 					case "RichiediCodice":
-						((RadioButton)Driver.Find(f, "radioButton2")).Checked = true;
-						DateTimePicker data = (DateTimePicker)Driver.Find(f, "boxData");
+						((RadioButton)f.Controls["radioButton2"]).Checked = true;
+						DateTimePicker data = (DateTimePicker)f.Controls["boxData"];
 						data.Value = DateTime.Today.AddYears(-18).AddDays(1);
 						Press(f, "button1");
 						data.Value = new DateTime(1980, 1, 1);
