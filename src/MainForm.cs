@@ -189,13 +189,13 @@ namespace AM_Registra_Impronte
 		/// </summary>
 		private void InitGr()
 		{
-			if (File.Exists("audio.png") && File.Exists("noaudio.png"))
+			if (audio == null && File.Exists("audio.png") && File.Exists("noaudio.png"))
 			{
 				audio = new Bitmap("audio.png");
 				noAudio = new Bitmap("noaudio.png");
 			}
            
-			if (File.Exists("borsellino.png") && File.Exists("noborsellino.png"))
+			if (borsellino == null && File.Exists("borsellino.png") && File.Exists("noborsellino.png"))
 			{
 				borsellino = new Bitmap("borsellino.png");
 				noBorsellino = new Bitmap("noborsellino.png");
@@ -289,13 +289,6 @@ namespace AM_Registra_Impronte
 				}
 				else
 				{
-					// -1000 matches none of the codes below, so if it is never replaced it ends in
-					// the final generic failure.
-					int retcodeDAEntando = -1000;
-					int quality2rec = 0;
-					int rec_template_index = -1;
-					int ripetitivitaPresente = 0;
-					
 					int abilita_borsellino = 0;
 					
 					// When the wallet toggle is on, no question is asked and 1 is always sent.
@@ -322,6 +315,13 @@ namespace AM_Registra_Impronte
 					
 					for (int i = 0; i < findList.Count; i++)
 					{
+						// Set for each machine. -1000 matches none of the codes below, so if it is
+						// never replaced it ends in the final generic failure.
+						int retcodeDAEntando = -1000;
+						int quality2rec = 0;
+						int rec_template_index = -1;
+						int ripetitivitaPresente = 0;
+						
 						TGUtils.PlayAudio("EV_WAITREC.wav");
 						if (findList[i].IsAndroid == false)
 						{
@@ -369,8 +369,15 @@ namespace AM_Registra_Impronte
 						}
 						else
 						{
-							// The return value of the Android upload is not checked.
-							TGUtils.UploadSingleFileAndroid(findList[i].Address.ToString(), TGUtils.RemoteByteArrayFilePathAnd, TGUtils.LocalByteArrayFilePath);
+							int ret2 = TGUtils.UploadSingleFileAndroid(findList[i].Address.ToString(), TGUtils.RemoteByteArrayFilePathAnd, TGUtils.LocalByteArrayFilePath);
+							if (ret2 != 0)
+							{
+								labelProg.Text = "Connessione interrotta, riprovare";
+								labelProg.BackColor = Color.Red;
+								labelProg.Update();
+								udpClient.Close();
+								return;
+							}
 						}
 						
 						// Needs at least 11 characters, or Substring throws. Example:

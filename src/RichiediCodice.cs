@@ -195,6 +195,10 @@ namespace AM_Registra_Impronte
 				{
 					components.Dispose();
 				}
+				if (ok != null)
+					ok.Dispose();
+				if (cancel != null)
+					cancel.Dispose();
 			}
 			base.Dispose(disposing);
 		}

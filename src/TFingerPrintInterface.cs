@@ -206,6 +206,7 @@ namespace AM_Registra_Impronte
 
         ~TFingerPrintInterface()
         {
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(m_Image);
         }
 
 		

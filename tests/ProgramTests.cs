@@ -1,7 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -221,6 +226,50 @@ namespace AM_Registra_Impronte.Tests
 			Assert.Equal(3, seen.Count(s => s == "L'impronta è già presente sul distributore"));
 			foreach (string da in new[] { "1001", "1002", "1003" })
 				Assert.Contains("DA " + da + ": RECFINGER codice xxxxxx80A01xxxxx borsellino 1 -> -115", distributori.Output);
+		}
+
+		[Fact]
+		public void G_SecondMachineNeverAnswers_IsNotReportedAsEnrolled()
+		{
+			// The search reaches this test, which lists the stand-in's 1001 and a machine 1009
+			// whose FTP works and whose reader never answers.
+			Driver.Setting("DiscoveryAddress", "127.0.0.6");
+			string root = Directory.CreateDirectory(Path.Combine(distributori.Root, "1009")).FullName;
+			Process ftp = Process.Start("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.6 -p 21 -w -u distributore -P impronte -d " + root);
+			UdpClient muto = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.6"), 51240));
+			new Thread(() =>
+			{
+				IPEndPoint program = new IPEndPoint(IPAddress.Any, 0);
+				muto.Receive(ref program);
+				using (UdpClient da1001 = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), 0)))
+					da1001.Send(Encoding.ASCII.GetBytes("AMDISCOVER;1001;6.0"), 19, program);
+				muto.Send(Encoding.ASCII.GetBytes("AMDISCOVER;1009;6.0"), 19, program);
+			}) { IsBackground = true }.Start();
+			File.WriteAllBytes(finger, image.Reverse().ToArray());
+
+			var seen = Driver.Run(new InitDevice(), (f, text) =>
+			{
+				switch (text)
+				{
+					case "MainForm":
+						if (MainForm.findList == null)
+							return false;
+						Press(f, "btnEnroll");
+						return true;
+					case "RichiediCodice":
+						f.Controls["boxCodice"].Text = "RSSMRA80A01H501U";
+						Press(f, "button1");
+						return true;
+				}
+				return Answer(f, text);
+			});
+			ftp.Kill();
+			muto.Close();
+
+			Assert.Equal(new[] { "1001", "1009" }, MainForm.findList.Select(d => d.Matricola));
+			Assert.Single(seen, s => s.StartsWith("Impronta Registrata - ID: 2 "));
+			Assert.Contains("Il DA non è riuscito a registrare l'impronta", seen);
+			Assert.Equal(image.Reverse(), File.ReadAllBytes(Path.Combine(root, "FingerDesk.bmp")));
 		}
 	}
 }
