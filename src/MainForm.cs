@@ -317,7 +317,7 @@ namespace AM_Registra_Impronte
 					{
 						// Set for each machine. -1000 matches none of the codes below, so if it is
 						// never replaced it ends in the final generic failure.
-						int retcodeDAEntando = -1000;
+						int retcodeDA = -1000;
 						int quality2rec = 0;
 						int rec_template_index = -1;
 						int ripetitivitaPresente = 0;
@@ -326,19 +326,19 @@ namespace AM_Registra_Impronte
 						if (findList[i].IsAndroid == false)
 						{
 							string[] directoryListSimple = TGUtils.DirectoryListSimple(findList[i].Address.ToString(), "/");
-							bool isGoodExists = false;
+							bool isRemoteFileExists = false;
 							// The remote template is deleted only when FingerDesk.bmp is listed in
 							// the root. Otherwise ret stays 0 and the upload goes ahead.
 							foreach (string item in directoryListSimple)
 							{
 								if (item == "FingerDesk.bmp")
 								{
-									isGoodExists = true;
+									isRemoteFileExists = true;
 								}
 							}
 							
 							int ret = 0;
-							if (isGoodExists == true)
+							if (isRemoteFileExists == true)
 							{
 								ret = TGUtils.DeleteSingleFile(findList[i].Address.ToString(), TGUtils.RemoteByteArrayFilePath);
 							}
@@ -389,9 +389,9 @@ namespace AM_Registra_Impronte
 						// The datagram is TGUtils.CmdToSend, then the masked code, then ";0" or
 						// ";1" for the wallet.
 						byte[] bytesToSendCommand = Encoding.ASCII.GetBytes(TGUtils.CmdToSend + ripetitivita + ";" + abilita_borsellino.ToString());
-						IPEndPoint bcast = new IPEndPoint(findList[i].Address, 51240);
+						IPEndPoint daEndPoint = new IPEndPoint(findList[i].Address, 51240);
 						
-						udpClient.Send(bytesToSendCommand, bytesToSendCommand.Length, bcast);
+						udpClient.Send(bytesToSendCommand, bytesToSendCommand.Length, daEndPoint);
 						
 			            int timeout = 0;
 
@@ -411,7 +411,7 @@ namespace AM_Registra_Impronte
 				             	// FormatException.
 				             	if (responseSplit.Length == 4 && responseSplit[0] == "RECFINGER")
 				             	{
-				             		retcodeDAEntando = Convert.ToInt32(responseSplit[1]);
+				             		retcodeDA = Convert.ToInt32(responseSplit[1]);
 				             		rec_template_index = Convert.ToInt32(responseSplit[2]);
 				             		quality2rec = Convert.ToInt32(responseSplit[3]);
 				             		ripetitivitaPresente = 0;
@@ -419,7 +419,7 @@ namespace AM_Registra_Impronte
 				             	}
 				             	else if (responseSplit.Length >= 5 && responseSplit[0] == "RECFINGER")
 				             	{
-				             		retcodeDAEntando = Convert.ToInt32(responseSplit[1]);
+				             		retcodeDA = Convert.ToInt32(responseSplit[1]);
 				             		rec_template_index = Convert.ToInt32(responseSplit[2]);
 				             		quality2rec = Convert.ToInt32(responseSplit[3]);
 				             		ripetitivitaPresente = Convert.ToInt32(responseSplit[4]);
@@ -432,71 +432,71 @@ namespace AM_Registra_Impronte
 			            
 			            // Codes -1 to -8 are serial-link errors reported by the machine. -107 and
 			            // -115 both mean the print is already stored.
-			            if (retcodeDAEntando != 0)
+			            if (retcodeDA != 0)
 			            {
-							if (retcodeDAEntando == -1)
+							if (retcodeDA == -1)
 							{
 								TGUtils.PlayAudio("EV_COMMERROR.wav");
 								message = "Errore di comunicazione [Apertura Seriale Fallita]";
 							}
-							else if (retcodeDAEntando == -2)
+							else if (retcodeDA == -2)
 							{
 								TGUtils.PlayAudio("EV_COMMERROR.wav");
 								message = "Errore di comunicazione [Setup Seriale Fallito]";
 							}
-							else if (retcodeDAEntando == -3)
+							else if (retcodeDA == -3)
 							{
 								TGUtils.PlayAudio("EV_COMMERROR.wav");
 								message = "Errore di comunicazione [Scrittura Seriale Fallita]";
 							}
-							else if (retcodeDAEntando == -4)
+							else if (retcodeDA == -4)
 							{
 								TGUtils.PlayAudio("EV_COMMERROR.wav");
 								message = "Errore di comunicazione [Timeout Scrittura Seriale]";
 							}
-							else if (retcodeDAEntando == -5)
+							else if (retcodeDA == -5)
 							{
 								TGUtils.PlayAudio("EV_COMMERROR.wav");
 								message = "Errore di comunicazione [Lettura Seriale Fallita]";
 							}
-							else if (retcodeDAEntando == -6)
+							else if (retcodeDA == -6)
 							{
 								TGUtils.PlayAudio("EV_COMMERROR.wav");
 								message = "Errore di comunicazione [Timeout Lettura Seriale]";
 							}
-							else if (retcodeDAEntando == -7)
+							else if (retcodeDA == -7)
 							{
 								TGUtils.PlayAudio("EV_COMMERROR.wav");
 								message = "Errore di comunicazione [Errore Checksum]";
 							}
-							else if (retcodeDAEntando == -8)
+							else if (retcodeDA == -8)
 							{
 								TGUtils.PlayAudio("EV_COMMERROR.wav");
 								message = "Errore di comunicazione [Errore Set Timeout]";
 							}
-							else if (retcodeDAEntando == -101)
+							else if (retcodeDA == -101)
 							{
 								message = "Scansione fallita";
 							}
-							else if (retcodeDAEntando == -104)
+							else if (retcodeDA == -104)
 							{
 								message = "Impronta con qualità troppa bassa per essere registrata";
 							}
-							else if (retcodeDAEntando == -105)
+							else if (retcodeDA == -105)
 							{
 								TGUtils.PlayAudio("EV_TIMEOUT.wav");
 								message = "Timeout";
 							}
-							else if (retcodeDAEntando == -106)
+							else if (retcodeDA == -106)
 							{
 								message = "Memoria piena";
 							}
-							else if (retcodeDAEntando == -115 || retcodeDAEntando == -107)
+							else if (retcodeDA == -115 || retcodeDA == -107)
 							{
 								TGUtils.PlayAudio("EV_IMPRONTAPRESENTE.wav");
 								message = "L'impronta è già presente sul distributore";
 							}
-							else if (retcodeDAEntando == -9999)
+							else if (retcodeDA == -9999)
 							{
 								TGUtils.PlayAudio("EV_ERRGENERIC.wav");
 								message = "Errore generico";

@@ -59,9 +59,9 @@ namespace AM_Registra_Impronte
 		/// </summary>
 		public string GetMaggioreEta()
 		{
-			DialogResult ok = ShowDialog();
+			DialogResult res = ShowDialog();
 			
-			if(ok == DialogResult.OK)
+			if(res == DialogResult.OK)
 			{
 				if(radioButton1.Checked)
 					return boxCodice.Text;
@@ -86,9 +86,9 @@ namespace AM_Registra_Impronte
 				isCodice = true;
 				isData = false;
 				
-				bool nofisres = TGUtils.CheckCodiceFiscale(boxCodice.Text);
+				bool cfIsValido = TGUtils.CheckCodiceFiscale(boxCodice.Text);
 				
-				if(!nofisres)
+				if(!cfIsValido)
 				{
 					TGUtils.PlayAudio("EV_CODICEERRATO.wav");
 					MessageBox.Show("Codice Fiscale errato o non valido","Errore",MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -103,8 +103,8 @@ namespace AM_Registra_Impronte
 				isData = true;
 				
 				// Drops the time of day so Age works on the calendar date only.
-				DateTime dod = new DateTime(boxData.Value.Year,boxData.Value.Month,boxData.Value.Day);
-				int age = TGUtils.Age(dod,DateTime.Today);
+				DateTime dataNascita = new DateTime(boxData.Value.Year,boxData.Value.Month,boxData.Value.Day);
+				int age = TGUtils.Age(dataNascita,DateTime.Today);
 					
 				if(age < 18)
 				{
@@ -166,8 +166,8 @@ namespace AM_Registra_Impronte
 		
 		void BoxCodiceTextChanged(object sender, EventArgs e)
 		{
-			bool nofisres = TGUtils.CheckCodiceFiscale(boxCodice.Text);
-			if(nofisres)
+			bool cfIsValido = TGUtils.CheckCodiceFiscale(boxCodice.Text);
+			if(cfIsValido)
 				pictureBox1.Image = ok;
 			else
 				pictureBox1.Image = cancel;

@@ -264,71 +264,71 @@ namespace AM_Registra_Impronte
 			// -1 at once, leaving earlier parameters applied and later ones unchecked. Write
 			// results are not checked, so success is returned whenever every read succeeds.
 			uint nValue = 50;
-			uint nRet;
+			uint nCurValue;
 			
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_ROTATION, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_ROTATION, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_ROTATION, nValue);
 			
 			nValue = 55;
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_SECURITY_LEVEL, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_SECURITY_LEVEL, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_SECURITY_LEVEL, nValue);
 			
 			nValue = 55;
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_IMAGE_QUALITY, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_IMAGE_QUALITY, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_IMAGE_QUALITY, nValue);
 			
 			// These are character codes, not digits: '4' is 52, '0' is 48 and '1' is 49. The
 			// rotation, security level and image quality values above are plain numbers.
 			nValue = (uint)'4';
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_TIMEOUT, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_TIMEOUT, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 			{
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_TIMEOUT, nValue);
 			}
 			
 			nValue = (uint)'0';
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_ENROLL_MODE, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_ENROLL_MODE, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 			{
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_ENROLL_MODE, nValue);
 			}
 			
 			nValue = (uint)'0';
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_SENSITIVITY, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_SENSITIVITY, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 			{
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_SENSITIVITY, nValue);
 			}
 			
 			nValue = (uint)'1';
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAKE_DETECT, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAKE_DETECT, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 			{
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAKE_DETECT, nValue);
 			}
 			
 			nValue = (uint)'1';
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAST_MODE, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAST_MODE, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 			{
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAST_MODE, nValue);
 			}
 			
 			nValue = (uint)'1';
-			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_IMAGE_FORMAT, out nRet) != 0)
+			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_IMAGE_FORMAT, out nCurValue) != 0)
 				return -1;
-			if(nRet != nValue)
+			if(nCurValue != nValue)
 			{
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_IMAGE_FORMAT, nValue);
 			}
