@@ -247,7 +247,7 @@ namespace AM_Registra_Impronte
 					{
 						// Parse only checks the input, using the current culture. The original
 						// string is what gets converted.
-						DateTime d = DateTime.Parse(cf);
+						DateTime.Parse(cf);
 					}
 					catch
 					{
@@ -523,7 +523,7 @@ namespace AM_Registra_Impronte
 						
 			            // This modal box pauses the loop until the operator confirms the result
 			            // for this machine.
-			            DialogResult dialogResult = MessageBox.Show(message, "Distributore Matricola: " + findList[i].Matricola, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			            MessageBox.Show(message, "Distributore Matricola: " + findList[i].Matricola, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
             			InitGr();
 					}
@@ -555,11 +555,11 @@ namespace AM_Registra_Impronte
 		{
 			if (TGUtils.AudioActive == true)
 			{
-				pictureBox1.Image = (audio != null) ? audio : null;
+				pictureBox1.Image = audio;
 			}
 			else
 			{
-				pictureBox1.Image = (noAudio != null) ? noAudio : null;
+				pictureBox1.Image = noAudio;
 			}
 		}
 		
@@ -567,11 +567,11 @@ namespace AM_Registra_Impronte
 		{
 			if (TGUtils.BorsellinoActive == true)
 			{
-				pictureBox2.Image = (borsellino != null) ? borsellino : null;
+				pictureBox2.Image = borsellino;
 			}
 			else
 			{
-				pictureBox2.Image = (noBorsellino != null) ? noBorsellino : null;
+				pictureBox2.Image = noBorsellino;
 			}
 		}
 		

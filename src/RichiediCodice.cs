@@ -68,8 +68,7 @@ namespace AM_Registra_Impronte
 				else if(radioButton2.Checked)
 				{
 					// The '/' in the format is replaced by the current culture's date separator.
-					string data = boxData.Value.ToString("dd/MM/yyyy");
-					return data;
+					return boxData.Value.ToString("dd/MM/yyyy");
 				}
 			}
 			else

@@ -218,10 +218,10 @@ namespace AM_Registra_Impronte
 			// 256*512*2 = 262144 bytes of unmanaged memory.
 			m_Image = System.Runtime.InteropServices.Marshal.AllocHGlobal((256*512*2));
 			m_scanCallback = new ScanCallback(ScanCallbackFun);
-			// The callback is registered before the port is opened. nRet is overwritten, so only
-			// the UF_InitCommPort result reaches the caller.
-			int nRet=UF_SetScanCallback(m_scanCallback);
-			nRet = UF_InitCommPort(com, baudRate, 0);
+			// The callback is registered before the port is opened. Only the UF_InitCommPort
+			// result reaches the caller.
+			UF_SetScanCallback(m_scanCallback);
+			int nRet = UF_InitCommPort(com, baudRate, 0);
 			// UF_SetProtocol returns nothing, so its outcome is not reflected in the return value.
 			UF_SetProtocol(0, 1);
 			
@@ -285,7 +285,7 @@ namespace AM_Registra_Impronte
 			
 			// These are character codes, not digits: '4' is 52, '0' is 48 and '1' is 49. The
 			// rotation, security level and image quality values above are plain numbers.
-			nValue = (uint)'4';
+			nValue = '4';
 			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_TIMEOUT, out nCurValue) != 0)
 				return -1;
 			if(nCurValue != nValue)
@@ -293,7 +293,7 @@ namespace AM_Registra_Impronte
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_TIMEOUT, nValue);
 			}
 			
-			nValue = (uint)'0';
+			nValue = '0';
 			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_ENROLL_MODE, out nCurValue) != 0)
 				return -1;
 			if(nCurValue != nValue)
@@ -301,7 +301,7 @@ namespace AM_Registra_Impronte
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_ENROLL_MODE, nValue);
 			}
 			
-			nValue = (uint)'0';
+			nValue = '0';
 			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_SENSITIVITY, out nCurValue) != 0)
 				return -1;
 			if(nCurValue != nValue)
@@ -309,7 +309,7 @@ namespace AM_Registra_Impronte
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_SENSITIVITY, nValue);
 			}
 			
-			nValue = (uint)'1';
+			nValue = '1';
 			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAKE_DETECT, out nCurValue) != 0)
 				return -1;
 			if(nCurValue != nValue)
@@ -317,7 +317,7 @@ namespace AM_Registra_Impronte
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAKE_DETECT, nValue);
 			}
 			
-			nValue = (uint)'1';
+			nValue = '1';
 			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAST_MODE, out nCurValue) != 0)
 				return -1;
 			if(nCurValue != nValue)
@@ -325,7 +325,7 @@ namespace AM_Registra_Impronte
 				UF_SetSysParameter((int)UF_SYS_PARAM.UF_SYS_FAST_MODE, nValue);
 			}
 			
-			nValue = (uint)'1';
+			nValue = '1';
 			if(UF_GetSysParameter((int)UF_SYS_PARAM.UF_SYS_IMAGE_FORMAT, out nCurValue) != 0)
 				return -1;
 			if(nCurValue != nValue)
